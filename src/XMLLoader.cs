@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class XMLLoader : MonoBehaviour {
+	// Main methods
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}
