@@ -829,7 +829,7 @@ public class MainCharacterControl : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if (gameManager.GetGameState() != GameManager.State.Play) {
+		if (gameManager.GetGameState() != GameManager.GameState.Play) {
 			return;
 		}
 		if (controlManager.GetAction1ButtonDown()) {

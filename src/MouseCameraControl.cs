@@ -106,7 +106,7 @@ public class MouseCameraControl : MonoBehaviour
         //this bad boy solves the camera transition when climbing
         MainCharacterControl.State state = playerScript.GetState();
 
-        if (gameManager.GetGameState() == GameManager.GameState.InGame)
+        if (gameManager.GetGameState() == GameManager.GameState.Play)
         {
             x += controlManager.GetHorizontal2() * xSpeed;
             y -= controlManager.GetVertical2() * ySpeed;
