@@ -93,7 +93,7 @@ public static class Scenes {
 		manager.AddComponent<MasterManager> ();
 		Box ("treasure", "Goal", new Vector3 (0.0f, 0.0f, 6.0f), Vector3.one).AddComponent<Goal> ();
 		Box ("exit", "Exit", new Vector3 (-6.0f, 0.0f, 5.0f), new Vector3 (3.0f, 0.2f, 3.0f));
-		GameObject guard = Box ("guard", "Guard", new Vector3 (8.0f, 0.0f, 8.0f), new Vector3 (1.0f, 2.0f, 1.0f));
+		GameObject guard = Box ("guard", "Guard", new Vector3 (10.0f, 0.0f, 10.0f), new Vector3 (1.0f, 2.0f, 1.0f));
 		guard.transform.rotation = Quaternion.Euler (0.0f, -90.0f, 0.0f);
 		guard.AddComponent<ia> ();
 		Box ("wall", "Climbable", new Vector3 (0.0f, 0.0f, -7.0f), new Vector3 (6.0f, 3.0f, 2.0f));
