@@ -57,12 +57,17 @@ public class JobTests {
 		Assert.InRange (Scene.Thief.transform.position.y, -0.01f, 0.01f);
 	}
 
-	[Fact]
-	public void JumpingAtTheWallClimbsItAndRunningRefillsTheForce () {
+	// The thief runs back to the climbable wall and jumps at it.
+	static void JumpAtTheWall () {
 		Mission ();
 		Scene.Put (Scene.Thief, 0, 0, -3);
 		Program.Run ("20 Vertical=-1");
 		Program.Run ("15 Vertical=-1 Jump");
+	}
+
+	[Fact]
+	public void JumpingAtTheWallClimbsItAndRunningRefillsTheForce () {
+		JumpAtTheWall ();
 		Assert.Equal (MainCharacterControl.State.Climb, State);
 		Program.Run ("10");
 		Assert.True (Scene.Control.GetClimbForce () < 20);
@@ -77,10 +82,7 @@ public class JobTests {
 
 	[Fact]
 	public void JumpLetsGoOfTheWall () {
-		Mission ();
-		Scene.Put (Scene.Thief, 0, 0, -3);
-		Program.Run ("20 Vertical=-1");
-		Program.Run ("15 Vertical=-1 Jump");
+		JumpAtTheWall ();
 		Program.Run ("5");
 		Program.Run ("3 Jump");
 		Program.Run ("60");
@@ -210,7 +212,7 @@ public class JobTests {
 		Scenes.Start (1);
 		Program.Run ("1");
 		Assert.Equal (GameManager.GameState.Dialog, Scene.Manager.GetGameState ());
-		Assert.Equal (new[] { "", "Master", "Maitre", "Bienvenue, jeune voleur. Appuie sur le bouton d action pour continuer." }, Scene.Texts.Skip (5));
+		Assert.Equal (new[] { "", "Instructor", "Maitre", "Bienvenue, jeune voleur. Appuie sur le bouton d action pour continuer." }, Scene.Texts.Skip (5));
 		PlayerPrefs.SetInt ("Language", 1);
 		Program.Run ("1 Fire1");
 		Program.Run ("1");

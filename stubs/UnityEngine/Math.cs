@@ -122,8 +122,7 @@ namespace UnityEngine {
 		}
 
 		static float Wrap (float radians) {
-			float d = radians * Mathf.Rad2Deg % 360;
-			return d < 0 ? d + 360 : d;
+			return (radians * Mathf.Rad2Deg % 360 + 360) % 360;
 		}
 
 		public static Quaternion LookRotation (Vector3 forward, Vector3 upwards) {
