@@ -131,7 +131,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void WithoutAHitTheGuardStaysAwake () {
+	public void TheSwordHitboxWithoutASlashLeavesTheGuardAwake () {
 		Mission ();
 		Scene.Put (Scene.Thief, 10, 0, 8.8f);
 		Program.Run ("8");

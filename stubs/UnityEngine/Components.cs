@@ -45,7 +45,6 @@ namespace UnityEngine {
 
 	public struct AnimationInfo {
 		public AnimationClip clip;
-		public float weight;
 	}
 
 	public class Animator : Behaviour {
@@ -62,7 +61,7 @@ namespace UnityEngine {
 
 		public AnimationInfo[] GetCurrentAnimationClipState (int layerIndex) {
 			return controller.Where (c => parameters.ContainsKey (c.Key) && (bool)parameters[c.Key])
-				.Select (c => new AnimationInfo { clip = new AnimationClip { name = c.Value }, weight = 1 }).Take (1).ToArray ();
+				.Select (c => new AnimationInfo { clip = new AnimationClip { name = c.Value } }).Take (1).ToArray ();
 		}
 	}
 
@@ -147,11 +146,11 @@ namespace UnityEngine {
 	}
 
 	public enum ScaleMode {
-		StretchToFill, ScaleAndCrop, ScaleToFit
+		StretchToFill, ScaleToFit
 	}
 
 	public enum TextAnchor {
-		UpperLeft, UpperCenter, UpperRight
+		UpperLeft, UpperRight
 	}
 
 	public class GUIStyleState {

@@ -135,7 +135,7 @@ namespace UnityEngine {
 	}
 
 	public enum PhysicMaterialCombine {
-		Average, Multiply, Minimum, Maximum
+		Average
 	}
 
 	public class PhysicMaterial : Object {
