@@ -27,7 +27,6 @@ public class JobTests {
 		Assert.Equal (0, PlayerPrefs.GetInt ("Language"));
 		Assert.Equal (1, Application.loadedLevel);
 		Assert.False (Application.quit);
-		Program.Run ("1 click=400,525");
 		Scenes.Start (0);
 		Program.Run ("1 click=400,525");
 		Assert.True (Application.quit);
