@@ -49,9 +49,15 @@ public class ia : MonoBehaviour {
 		shootTime = Time.time;
 	}
 
+	// From the guard's eyes to the thief's body.
+	Vector3 ToPlayer (out Vector3 eyes) {
+		eyes = transform.position + eyeHeight * Vector3.up;
+		return player.transform.position + bodyHeight * Vector3.up - eyes;
+	}
+
 	bool CanSee () {
-		Vector3 eyes = transform.position + eyeHeight * Vector3.up;
-		Vector3 toPlayer = player.transform.position + bodyHeight * Vector3.up - eyes;
+		Vector3 eyes;
+		Vector3 toPlayer = ToPlayer (out eyes);
 		RaycastHit hit;
 		return toPlayer.magnitude <= viewDistance
 			&& Vector3.Angle (transform.forward, toPlayer) <= viewAngle
@@ -60,8 +66,8 @@ public class ia : MonoBehaviour {
 	}
 
 	void Shoot () {
-		Vector3 eyes = transform.position + eyeHeight * Vector3.up;
-		Vector3 direction = (player.transform.position + bodyHeight * Vector3.up - eyes).normalized;
+		Vector3 eyes;
+		Vector3 direction = ToPlayer (out eyes).normalized;
 		GameObject arrow = Instantiate (Resources.Load ("Prefabs/Sets/arrowRoot"), eyes, Quaternion.identity) as GameObject;
 		arrow.transform.LookAt (eyes + direction);
 		arrow.GetComponent<Arrow> ().v0 = direction * 30.0f;
