@@ -63,7 +63,7 @@ public class AStar {
 						neighbor.h = neighbor.DistanceTo(finish);
 						bestG = true;
 					}
-					else if(g < neighbor.g)
+					else if(g < openNodes.Find(item => item.Equals(neighbor)).g)
 						bestG = true;
 
 					if( bestG ) {

@@ -12,7 +12,7 @@ public class Dialog {
     public void LoadFromString(string dialogString)
     {
         // The first line is a header and is dropped; a repeated key makes Add throw.
-        var lines = new List<string>(dialogString.Split('\n'));
+        var lines = new List<string>(dialogString.Split(new char[] {'\r', '\n'}, System.StringSplitOptions.RemoveEmptyEntries));
         lines.RemoveAt(0);
 
         foreach (var line in lines)

@@ -12,7 +12,7 @@ public class Localization {
 
     public void LoadFromString(string dialogString)
     {
-        var lines = new List<string>(dialogString.Split('\n'));
+        var lines = new List<string>(dialogString.Split(new char[] {'\r', '\n'}, System.StringSplitOptions.RemoveEmptyEntries));
         lines.RemoveAt(0);
 
         foreach (var line in lines)

@@ -512,6 +512,7 @@ public class MainCharacterControl : MonoBehaviour {
 		climbForce -= Time.deltaTime;
 		if (climbForce <= 0.0f) {
 			climbForce = 0.0f;
+			controller.enabled = true;
 			SetRunState ();
 			return;
 		}

@@ -7,7 +7,7 @@ public class changeMaterial : MonoBehaviour {
 		if (!newTex)
 			Debug.Log ("Pb Texture!");
 
-		renderer.material.SetTexture ("_mainTex", newTex);
+		renderer.material.SetTexture ("_MainTex", newTex);
 	}
 	
 	void Update () {

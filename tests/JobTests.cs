@@ -90,6 +90,18 @@ public class JobTests {
 	}
 
 	[Fact]
+	public void TheThiefDropsWhenHisForceRunsOutDuringAMove () {
+		JumpAtTheWall ();
+		while (Scene.Control.GetClimbForce () > 0.1f) {
+			Program.Run ("1");
+		}
+		Program.Run ("10 Horizontal=1");
+		Program.Run ("60");
+		Assert.Equal (MainCharacterControl.State.Run, State);
+		Assert.InRange (Scene.Thief.transform.position.y, -0.01f, 0.01f);
+	}
+
+	[Fact]
 	public void OnTheSteepSlopeTheThiefSlidesThenRuns () {
 		Mission ();
 		Scene.Put (Scene.Thief, -8, 4, 11);

@@ -106,7 +106,7 @@ public class ScriptTests {
 		Renderer renderer = Add<Renderer> ();
 		renderer.gameObject.AddComponent<changeMaterial> ();
 		Program.Run ("1");
-		Assert.Equal ("planches", renderer.material.GetTexture ("_mainTex").name);
+		Assert.Equal ("planches", renderer.material.GetTexture ("_MainTex").name);
 	}
 
 	[Fact]
@@ -127,12 +127,17 @@ public class ScriptTests {
 		Assert.Equal (new[] { "0 0", "0 1", "1 1", "2 1", "2 0" }, path.Select (n => n.x + " " + n.z));
 		Assert.False (Grid (1, 1, 1).FindPath (0, 0, 0, 2, 0, 0, out path));
 		Assert.Null (path);
+		// The cell (0, 3) is first reached from (1, 0), then more cheaply from (0, 2), each time as a new object.
+		AStar graph = new AStar (n => (n.x + n.y == 0 ? new[] { new AStarNode (1, 0, 0), new AStarNode (0, 2, 0) }
+			: n.y == 3 ? new[] { new AStarNode (10, 0, 0) } : new[] { new AStarNode (0, 3, 0) }).ToList ());
+		Assert.True (graph.FindPath (0, 0, 0, 10, 0, 0, out path));
+		Assert.Equal (new[] { "0 0", "0 2", "0 3", "10 0" }, path.Select (n => n.x + " " + n.y));
 	}
 
 	[Fact]
 	public void DialogAndLocalizationReadTheirTables () {
 		Dialog dialog = new Dialog ();
-		dialog.LoadFromString ("Key\tCharacter\tLine\tNext\tLast\tAction\nhello\tBob\tL1\tbye\t\t\nbye\tAnn\tL2\t\tx\tQuitGame");
+		dialog.LoadFromString ("Key\tCharacter\tLine\tNext\tLast\tAction\nhello\tBob\tL1\tbye\t\t\nbye\tAnn\tL2\t\tx\tQuitGame\n");
 		Assert.Equal (new[] { "Bob", "Ann" }, dialog.GetAllCharacterKeys ());
 		Assert.Equal ("hello", dialog.GetCurrentKey ());
 		Assert.Equal ("L1", dialog.GetLineKey ());
@@ -143,7 +148,7 @@ public class ScriptTests {
 		Assert.False (dialog.Next ());
 		Assert.Equal ("hello", dialog.GetCurrentKey ());
 		Localization localization = new Localization ();
-		localization.LoadFromString ("Key\tFR\tEN\nk1\tun\tone\nk2\tdeux\ttwo");
+		localization.LoadFromString ("Key\tFR\tEN\nk1\tun\tone\nk2\tdeux\ttwo\n\n");
 		Assert.Equal ("deux", localization.GetLine ("k2", 0));
 		Assert.Equal ("one", localization.GetNextLine (1));
 		Assert.Equal ("deux", localization.GetNextLine (0));
