@@ -36,7 +36,7 @@ public class AStar {
 
 		while (openNodes.Count > 0) {
 			// The open list is re-sorted by f after every change, so index 0 holds the lowest f.
-			AStarNode current = (AStarNode) openNodes[0];
+			AStarNode current = openNodes[0];
 
 			if (current.Equals(finish)) {
 				list = GetPath(cameFrom, finish);

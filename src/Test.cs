@@ -14,7 +14,7 @@ public class Test : MonoBehaviour {
 
 			// if plane, then replace with a plane with groundTile material
 			if (classname == "Plane") {
-				Object floor = (GameObject)Instantiate(Resources.Load ("Prefabs/sol1"), childTransform.position, childTransform.rotation);
+				Instantiate(Resources.Load ("Prefabs/sol1"), childTransform.position, childTransform.rotation);
 				Destroy(childTransform.gameObject);
 			}
 		}

@@ -12,7 +12,7 @@ namespace Mono.Xml {
 		/// The base message adds the position, so ("x", 3, 7) reads "x. At (3,7)".
 		/// </summary>
 		public SmallXmlParserException (string msg, int line, int column)
-			: base (String.Format ("{0}. At ({1},{2})", (object)msg, (object)line, (object)column))
+			: base (String.Format ("{0}. At ({1},{2})", msg, line, column))
 		{
 			this.line = line;
 			this.column = column;
