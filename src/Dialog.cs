@@ -19,9 +19,9 @@ public class Dialog {
         {
             var dialogLine = line.Split('\t');
             var key = dialogLine[0];  //first element is the key
-            var elementss = new List<string>(dialogLine);
-            elementss.RemoveAt(0);
-            dialog.Add(key, elementss);
+            var elements = new List<string>(dialogLine);
+            elements.RemoveAt(0);
+            dialog.Add(key, elements);
         }
 
         // The start row is whichever key the dictionary enumerates first, and SetCurrentKey falls

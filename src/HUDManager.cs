@@ -18,7 +18,7 @@ public class HUDManager : MonoBehaviour {
 	
 	void OnGUI() {
 		GUI.skin = skin;
-		GUIStyle style2 = GUI.skin.GetStyle("Hud");
+		GUIStyle hudStyle = GUI.skin.GetStyle("Hud");
 
 		// Get stats
 		float life = playerScript.GetLife();
@@ -37,7 +37,7 @@ public class HUDManager : MonoBehaviour {
 		}
 		
 		if (enableEquipmentDisplay) {
-			GUI.Label(new Rect(20,60,200,70), "Fleches " + arrow, style2);
+			GUI.Label(new Rect(20,60,200,70), "Fleches " + arrow, hudStyle);
 		}
 	}
 }

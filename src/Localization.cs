@@ -10,18 +10,18 @@ public class Localization {
     private List<string> keyList;
     private int currentLine;
 
-    public void LoadFromString(string dialogString)
+    public void LoadFromString(string localizationString)
     {
-        var lines = new List<string>(dialogString.Split(new char[] {'\r', '\n'}, System.StringSplitOptions.RemoveEmptyEntries));
+        var lines = new List<string>(localizationString.Split(new char[] {'\r', '\n'}, System.StringSplitOptions.RemoveEmptyEntries));
         lines.RemoveAt(0);
 
         foreach (var line in lines)
         {
-            var dialogLine = line.Split('\t');
-            var key = dialogLine[0];  //first element is the key
-            var elementss = new List<string>(dialogLine);
-            elementss.RemoveAt(0);
-            localization.Add(key, elementss);
+            var localizationLine = line.Split('\t');
+            var key = localizationLine[0];  //first element is the key
+            var elements = new List<string>(localizationLine);
+            elements.RemoveAt(0);
+            localization.Add(key, elements);
         }
 
         keyList = new List<string>(localization.Keys);
