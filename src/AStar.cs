@@ -69,9 +69,9 @@ public class AStar {
 					if( bestG ) {
 						// The new g goes on the stored open entry, because the delegate may return
 						// a different instance for a cell that is already queued.
-						AStarNode temp = openNodes.Find(item => item.Equals(neighbor));
-						temp.g = g;
-						temp.Update();
+						AStarNode openNode = openNodes.Find(item => item.Equals(neighbor));
+						openNode.g = g;
+						openNode.Update();
 						openNodes.Sort();
 						cameFrom[neighbor] = current;
 					}

@@ -402,32 +402,32 @@ public class MainCharacterControl : MonoBehaviour {
 		RaycastHit hitA, hitB, hitC, hitD;
 		//Raycast in the direction of climb
 		a = Physics.Raycast (memberA, direction, out hitA, distanceMaxA, ~playerMask);
-		c = Physics.Raycast(memberB, direction, out hitC, distanceMaxB, ~playerMask);
-		b = Physics.Raycast (memberC, direction, out hitB, distanceMaxC, ~playerMask);
+		b = Physics.Raycast(memberB, direction, out hitB, distanceMaxB, ~playerMask);
+		c = Physics.Raycast (memberC, direction, out hitC, distanceMaxC, ~playerMask);
 		d = Physics.Raycast (memberD, direction, out hitD, distanceMaxD, ~playerMask);
 		H = Physics.Raycast(memberH, direction, distanceMaxH, ~playerMask);
-		if (!a || !b || !c || !d || !H) {
-			Debug.Log ("Member Ray pb " + a + c + b + d + H);
+		if (!a || !c || !b || !d || !H) {
+			Debug.Log ("Member Ray pb " + a + b + c + d + H);
 			return false;
 		}
-		Vector3 contactDirection = -(hitB.normal + hitC.normal + hitA.normal)/3;
-		Vector3 planeNormal = Vector3.Cross (hitB.point - hitC.point, hitA.point- hitC.point);
+		Vector3 contactDirection = -(hitC.normal + hitB.normal + hitA.normal)/3;
+		Vector3 planeNormal = Vector3.Cross (hitC.point - hitB.point, hitA.point- hitB.point);
 		planeNormal.Normalize ();
 		//Contact frame
 		unitY = Vector3.Cross(upVector, planeNormal);
 		upVector = Vector3.Cross(planeNormal, unitY);
-		if (hitC.normal.y < climbEndLimit || hitB.normal.y < climbEndLimit || hitA.normal.y < climbEndLimit) {
+		if (hitB.normal.y < climbEndLimit || hitC.normal.y < climbEndLimit || hitA.normal.y < climbEndLimit) {
 			Debug.Log ("Pente trop negative (plafond!)");
 			return false;
 		}
 		float distA, distB;
-		distA = Mathf.Abs (Vector3.Dot (contactDirection, hitB.point - hitC.point));
-		distB = Mathf.Abs (Vector3.Dot (contactDirection, hitA.point - hitC.point));
+		distA = Mathf.Abs (Vector3.Dot (contactDirection, hitC.point - hitB.point));
+		distB = Mathf.Abs (Vector3.Dot (contactDirection, hitA.point - hitB.point));
 		if (distA > maxDepthValue || distB > maxDepthValue) {
 			Debug.Log ("Appuis non coplanaires: " + distA + " " + distB);
 			return false;
 		}
-		if (hitA.normal.y >= climbStartLimit || hitC.normal.y >= climbStartLimit || hitB.normal.y >= climbStartLimit) {
+		if (hitA.normal.y >= climbStartLimit || hitB.normal.y >= climbStartLimit || hitC.normal.y >= climbStartLimit) {
 			Debug.Log ("normal too horizontal");
 			return false;
 		}
@@ -436,8 +436,8 @@ public class MainCharacterControl : MonoBehaviour {
 		//Remove vertical part of normal
 		Vector3 horizontalNormal = new Vector3 (correctedNormal.x, 0.0f, correctedNormal.z);
 		horizontalNormal.Normalize ();
-		correctedPosition = 0.5f*(hitC.point + hitB.point) - characterRadius * this.transform.up + (characterRadius + this.distanceToWall) * horizontalNormal;
-		Vector3 evalPos = 0.5f*(hitC.point + hitB.point) + (characterRadius + this.distanceToWall) * horizontalNormal; 
+		correctedPosition = 0.5f*(hitB.point + hitC.point) - characterRadius * this.transform.up + (characterRadius + this.distanceToWall) * horizontalNormal;
+		Vector3 evalPos = 0.5f*(hitB.point + hitC.point) + (characterRadius + this.distanceToWall) * horizontalNormal; 
 		if (Physics.CheckSphere (evalPos, characterRadius, ~playerMask)) {
 			Debug.Log("Final pos in contact!");
 			return false;
@@ -725,21 +725,19 @@ public class MainCharacterControl : MonoBehaviour {
 			}
 			runNormal = Vector3.Lerp (runNormal, normal, 0.2f);
 			runNormal.Normalize ();
-			Vector3 finalDirr = direction;
+			Vector3 finalDirection = direction;
 			if (hitTrue && Vector3.Dot (normal, direction) > 0.1f && normal.y >= climbStartLimit) {
-				finalDirr -= runNormal * Vector3.Dot (direction, runNormal);
+				finalDirection -= runNormal * Vector3.Dot (direction, runNormal);
 				float initMag = direction.magnitude;
-				Vector3 stuff = new Vector3 (finalDirr.x, 0.0f, finalDirr.z);
-				float horMag = stuff.magnitude;
-				finalDirr *= (initMag / horMag);
+				float horMag = new Vector3 (finalDirection.x, 0.0f, finalDirection.z).magnitude;
+				finalDirection *= (initMag / horMag);
 			} else if (hitTrue && Vector3.Dot (normal, direction) < -0.1f && normal.y >= climbStartLimit) {
-				finalDirr -= runNormal * Vector3.Dot (direction, runNormal);
+				finalDirection -= runNormal * Vector3.Dot (direction, runNormal);
 				float initMag = direction.magnitude;
-				Vector3 stuff = new Vector3 (finalDirr.x, 0.0f, finalDirr.z);
-				float horMag = stuff.magnitude;
-				finalDirr = direction * (horMag / initMag);
+				float horMag = new Vector3 (finalDirection.x, 0.0f, finalDirection.z).magnitude;
+				finalDirection = direction * (horMag / initMag);
 			}
-			moveDirection += runSpeed * finalDirr;
+			moveDirection += runSpeed * finalDirection;
 			moveDirection += Physics.gravity * Time.deltaTime;
 			CharacterSmoothOrient (direction);
 			CharacterMove (moveDirection * Time.deltaTime);
@@ -769,20 +767,20 @@ public class MainCharacterControl : MonoBehaviour {
 		if (mouseRightDown) {
 			animator.SetBool("IsSlaying", true);
 		} else {
-			bool test = false;
+			bool swordClipPlaying = false;
 			foreach(AnimationInfo clipInfo in animator.GetCurrentAnimationClipState(0))
 			{
 				if (clipInfo.clip.name == "009_sword1")
 				{
-					test = true;
+					swordClipPlaying = true;
 				}
 			}
-			if (test) {
+			if (swordClipPlaying) {
 				animator.SetBool("IsSlaying", false);
 			}
 		}
 		if (mouseLeftDown) {
-			Vector3 pep;
+			Vector3 aimPoint;
 			Ray ray = Camera.main.ScreenPointToRay (new Vector3 (Screen.width / 2, Screen.height * (1.0f - targetHeightCoeff), 0.0f));
 			Vector3 rayStartPoint = transform.position + new Vector3(0.0f, controller.height - controller.radius * 0.5f, 0.0f);
 			Vector3 weaponDirection = Vector3.zero;
@@ -793,11 +791,10 @@ public class MainCharacterControl : MonoBehaviour {
 			{
 				weaponDirection = hit.point - rayStartPoint;
 				weaponDirection.Normalize();
-				pep = hit.point;
+				aimPoint = hit.point;
 				if (Physics.Raycast(rayStartPoint, weaponDirection, out hit, weaponRange, ~playerMask)) {
-					Vector3 pepo = hit.point;
 					weaponDistance = hit.distance;
-					if ((pep - pepo).magnitude > 0.05f) {
+					if ((aimPoint - hit.point).magnitude > 0.05f) {
 						weaponDistance = -1.0f;
 					}
 				}
