@@ -406,28 +406,28 @@ public class MainCharacterControl : MonoBehaviour {
 		c = Physics.Raycast (memberC, direction, out hitC, distanceMaxC, ~playerMask);
 		d = Physics.Raycast (memberD, direction, out hitD, distanceMaxD, ~playerMask);
 		H = Physics.Raycast(memberH, direction, distanceMaxH, ~playerMask);
-		if (!a || !c || !b || !d || !H) {
+		if (!a || !b || !c || !d || !H) {
 			Debug.Log ("Member Ray pb " + a + b + c + d + H);
 			return false;
 		}
-		Vector3 contactDirection = -(hitC.normal + hitB.normal + hitA.normal)/3;
+		Vector3 contactDirection = -(hitB.normal + hitC.normal + hitA.normal)/3;
 		Vector3 planeNormal = Vector3.Cross (hitC.point - hitB.point, hitA.point- hitB.point);
 		planeNormal.Normalize ();
 		//Contact frame
 		unitY = Vector3.Cross(upVector, planeNormal);
 		upVector = Vector3.Cross(planeNormal, unitY);
-		if (hitB.normal.y < climbEndLimit || hitC.normal.y < climbEndLimit || hitA.normal.y < climbEndLimit) {
+		if (hitC.normal.y < climbEndLimit || hitB.normal.y < climbEndLimit || hitA.normal.y < climbEndLimit) {
 			Debug.Log ("Pente trop negative (plafond!)");
 			return false;
 		}
 		float distA, distB;
-		distA = Mathf.Abs (Vector3.Dot (contactDirection, hitC.point - hitB.point));
+		distA = Mathf.Abs (Vector3.Dot (contactDirection, hitB.point - hitC.point));
 		distB = Mathf.Abs (Vector3.Dot (contactDirection, hitA.point - hitB.point));
 		if (distA > maxDepthValue || distB > maxDepthValue) {
 			Debug.Log ("Appuis non coplanaires: " + distA + " " + distB);
 			return false;
 		}
-		if (hitA.normal.y >= climbStartLimit || hitB.normal.y >= climbStartLimit || hitC.normal.y >= climbStartLimit) {
+		if (hitA.normal.y >= climbStartLimit || hitC.normal.y >= climbStartLimit || hitB.normal.y >= climbStartLimit) {
 			Debug.Log ("normal too horizontal");
 			return false;
 		}
@@ -436,8 +436,8 @@ public class MainCharacterControl : MonoBehaviour {
 		//Remove vertical part of normal
 		Vector3 horizontalNormal = new Vector3 (correctedNormal.x, 0.0f, correctedNormal.z);
 		horizontalNormal.Normalize ();
-		correctedPosition = 0.5f*(hitB.point + hitC.point) - characterRadius * this.transform.up + (characterRadius + this.distanceToWall) * horizontalNormal;
-		Vector3 evalPos = 0.5f*(hitB.point + hitC.point) + (characterRadius + this.distanceToWall) * horizontalNormal; 
+		correctedPosition = 0.5f*(hitC.point + hitB.point) - characterRadius * this.transform.up + (characterRadius + this.distanceToWall) * horizontalNormal;
+		Vector3 evalPos = 0.5f*(hitC.point + hitB.point) + (characterRadius + this.distanceToWall) * horizontalNormal; 
 		if (Physics.CheckSphere (evalPos, characterRadius, ~playerMask)) {
 			Debug.Log("Final pos in contact!");
 			return false;
